@@ -1,0 +1,29 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class SetPiece : MonoBehaviour {
+    public int minimumEnemies = 1;
+
+    private List<Transform> spawnPoints = new List<Transform>();
+
+    void Awake() {
+        MyLittleLevelManager.Get().GiveSetPiece(this);
+    }
+
+    public void moveIntoPosition(int x) {
+        // Pieces are laid 256 units apart along x by slot index.
+        this.transform.position = new Vector3(x * 256, 0, 0);
+        // The int overload excludes the upper bound, so this gives minimumEnemies to 3 enemies,
+        // capped by the number of spawn points. The same point may be picked more than once.
+        int spawns = Random.Range(minimumEnemies, 4);
+        if (spawns > spawnPoints.Count) {
+            spawns = spawnPoints.Count;
+        }
+        for (int i = 0; i < spawns; i++)
+            MyLittleEnemyManager.Get().PlaceEnemy(spawnPoints[Random.Range(0, spawnPoints.Count)].position);
+    }
+
+    public void AddSpawn(Transform spawn) {
+        spawnPoints.Add(spawn);
+    }
+}
