@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// A point that the player charges to.
+public class ChargeNode : MonoBehaviour {
+}
