@@ -120,13 +120,12 @@ public class PlayerController : MonoBehaviour {
             attackModeDuration = 3;
         } else if (dashTimer > 0) {
             dashTimer--;
-            // This assignment is overwritten on the next line, so even the last dash step moves at
-            // speed plus dashPower.
+            verticalMomentum = 0;
+            horisontalMomentum = GenericInfo.Get().speed + dashPower;
+            // The last dash step moves at world speed.
             if (dashTimer == 0) {
                 horisontalMomentum = GenericInfo.Get().speed;
             }
-            verticalMomentum = 0;
-            horisontalMomentum = GenericInfo.Get().speed + dashPower;
             attackModeDuration = 4;
         } else if (airJumpTimer > 0) {
             airJumpTimer--;

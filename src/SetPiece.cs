@@ -14,13 +14,17 @@ public class SetPiece : MonoBehaviour {
         // Pieces are laid 256 units apart along x by slot index.
         this.transform.position = new Vector3(x * 256, 0, 0);
         // The int overload excludes the upper bound, so this gives minimumEnemies to 3 enemies,
-        // capped by the number of spawn points. The same point may be picked more than once.
+        // capped by the number of spawn points. Each enemy takes a different point, picked at random.
         int spawns = Random.Range(minimumEnemies, 4);
         if (spawns > spawnPoints.Count) {
             spawns = spawnPoints.Count;
         }
-        for (int i = 0; i < spawns; i++)
-            MyLittleEnemyManager.Get().PlaceEnemy(spawnPoints[Random.Range(0, spawnPoints.Count)].position);
+        List<Transform> freePoints = new List<Transform>(spawnPoints);
+        for (int i = 0; i < spawns; i++) {
+            int point = Random.Range(0, freePoints.Count);
+            MyLittleEnemyManager.Get().PlaceEnemy(freePoints[point].position);
+            freePoints.RemoveAt(point);
+        }
     }
 
     public void AddSpawn(Transform spawn) {

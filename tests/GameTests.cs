@@ -151,6 +151,16 @@ public class GameTests {
     }
 
     [Fact]
+    public void LastDashStepMovesAtWorldSpeed() {
+        BuildSceneOnGround();
+        StepBy("Dash");
+        for (int i = 0; i < 3; i++) {
+            Assert.Equal(5.5f + 6, StepBy("").x, 3);
+        }
+        Assert.Equal(5.5f, StepBy("").x, 3);
+    }
+
+    [Fact]
     public void AirJumpWorksOnceUntilLandingAndBlocksDash() {
         BuildSceneOnGround();
         Assert.Equal(6, StepBy("AirJump").y);
@@ -182,11 +192,15 @@ public class GameTests {
         Assert.Equal(3, PlayerController.Get().LastMove);
     }
 
+    private static SetPiece[] Pieces() {
+        return Program.scene.Select(o => o.GetComponent<SetPiece>()).Where(p => p != null).ToArray();
+    }
+
     [Fact]
     public void SetPiecesAreLaidOutAndPlaceEnemiesOnTheirSpawnPoints() {
         Program.BuildScene();
         List<Vector3> enemies = MyLittleEnemyManager.Get().enemies.Select(e => e.transform.position).ToList();
-        SetPiece[] pieces = Program.scene.Select(o => o.GetComponent<SetPiece>()).Where(p => p != null).ToArray();
+        SetPiece[] pieces = Pieces();
         int placed = 0;
         for (int i = 0; i < pieces.Length; i++) {
             Assert.Equal(new Vector3(256 * i, 0, 0), pieces[i].transform.position);
@@ -201,5 +215,18 @@ public class GameTests {
         onePoint.AddSpawn(new GameObject().transform);
         onePoint.moveIntoPosition(2);
         Assert.Equal(placed + 1, MyLittleEnemyManager.Get().enemies.Count);
+    }
+
+    [Fact]
+    public void ThreeEnemiesTakeOneSpawnPointEach() {
+        Program.BuildScene();
+        SetPiece piece = Pieces()[0];
+        piece.minimumEnemies = 3;
+        List<GameObject> enemies = MyLittleEnemyManager.Get().enemies;
+        for (int i = 0; i < 20; i++) {
+            enemies.Clear();
+            piece.moveIntoPosition(0);
+            Assert.Equal(Program.spawnOffsets, enemies.Select(e => e.transform.position).OrderBy(p => p.x));
+        }
     }
 }
