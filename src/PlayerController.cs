@@ -87,15 +87,15 @@ public class PlayerController : MonoBehaviour {
     }
 
     void FixedUpdate() {
-        float shootingDirection = 0;
+        float horisontalInput = 0;
 
         // Recomputed every physics step; verticalMove scales the world speed, so at zero it
         // contributes nothing and gravity alone pulls down.
         float verticalSpeed = GenericInfo.Get().speed * verticalMove;
-        shootingDirection += Input.GetAxis("Horisontal");
+        horisontalInput += Input.GetAxis("Horisontal");
         // Airborne steering is damped to 30%: with sensitivityX 0.01 and full stick, momentum
         // grows by 0.003 per step in the air and 0.01 on the ground.
-        horisontalMomentum += !charcont.isGrounded ? (shootingDirection * sensitivityX) * 0.3f : shootingDirection * sensitivityX;
+        horisontalMomentum += !charcont.isGrounded ? (horisontalInput * sensitivityX) * 0.3f : horisontalInput * sensitivityX;
 
         // Checked first, so a slow-down wins over dive, dash, air jump and charge during its 4
         // steps; dividing by 4 and subtracting 1 each step can drive horizontal momentum below
