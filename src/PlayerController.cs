@@ -211,9 +211,9 @@ public class PlayerController : MonoBehaviour {
                 // Exit momentum over speed + momentumCapX is scaled down by the same factor on
                 // both axes, so the charge direction is kept.
                 if (horisontalMomentum > GenericInfo.Get().speed + momentumCapX) {
-                    float q = (GenericInfo.Get().speed + momentumCapX) / horisontalMomentum;
-                    horisontalMomentum *= q;
-                    verticalMomentum *= q;
+                    float scale = (GenericInfo.Get().speed + momentumCapX) / horisontalMomentum;
+                    horisontalMomentum *= scale;
+                    verticalMomentum *= scale;
                 }
             }
             overrideDiveSpeed = false;
